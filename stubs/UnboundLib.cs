@@ -55,9 +55,9 @@ namespace UnboundLib.Networking
 
     public static class NetworkingManager
     {
-        public static readonly List<(Type type, string method, object[] args)> sent = [];
+        public static readonly List<(string method, object[] args)> sent = [];
 
-        public static void RPC_Others(Type type, string method, params object[] args) => sent.Add((type, method, args));
+        public static void RPC_Others(Type type, string method, params object[] args) => sent.Add((method, args));
 
         public static void Receive(Type type, string method, params object[] args) =>
             type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
