@@ -178,7 +178,7 @@ namespace Vanilla_Card_Patch
                 {
                     // cardObjectsInCategory and SetupCardVisuals are non-public members of
                     // ToggleCardsMenuHandler, so they are reached through reflection.
-                    var cards = (Dictionary<string, List<GameObject>>)UnboundLib.ExtensionMethods.GetFieldValue(UnboundLib.Utils.UI.ToggleCardsMenuHandler.instance, "cardObjectsInCategory");
+                    var cards = (Dictionary<string, List<GameObject>>)ExtensionMethods.GetFieldValue(ToggleCardsMenuHandler.instance, "cardObjectsInCategory");
                     List<GameObject> vanillacards = cards["Vanilla"];
                     MethodInfo SetupCardVisuals = typeof(ToggleCardsMenuHandler).GetMethod("SetupCardVisuals", BindingFlags.NonPublic | BindingFlags.Static);
                     vanillacards.ForEach(c =>
